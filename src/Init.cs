@@ -853,6 +853,7 @@ public class Init : MonoBehaviour
 	{
 		fMouse=false;
 		fTouch=false;	
+		CTarget=null;
 		GO.OFFrepStart();
 		GO.OFFrepUpdate();
 
