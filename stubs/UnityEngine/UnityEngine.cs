@@ -55,7 +55,7 @@ namespace UnityEngine
 		public bool isStatic;
 		public bool activeSelf = true;
 		public Transform transform = new Transform();
-		public List<Component> components = new List<Component>();
+		List<Component> components = new List<Component>();
 
 		public GameObject(string name) { this.name = name; all.Add(this); }
 
