@@ -91,7 +91,7 @@ public class JobTests
 		{
 			bool fFirst=true, fWall=false, fPaddle=false;
 			string lost=null;
-			Dictionary<string,float> dxLast=new Dictionary<string,float>(), dyLast=new Dictionary<string,float>();
+			Dictionary<string,float> dxLast=new Dictionary<string,float>(), dyLast=new Dictionary<string,float>(), dyMove=new Dictionary<string,float>();
 			if (!run.Play(30000, (before, now) =>
 			{
 				foreach (string b in Screen.Balls)
@@ -118,9 +118,9 @@ public class JobTests
 						Assert.True(Math.Abs(c.x)>2.2f);
 						fWall=true;
 					}
-					if (dy>0.0f && dyLast.GetValueOrDefault(b,1.0f)==0.0f && dyLast.GetValueOrDefault(b+"move")<0.0f && c.y<-4.5f && Math.Abs(c.x-before["hurl"].x)>0.01f)
+					if (dy>0.0f && dyLast.GetValueOrDefault(b,1.0f)==0.0f && dyMove.GetValueOrDefault(b)<0.0f && c.y<-4.5f && Math.Abs(c.x-before["hurl"].x)>0.01f)
 					{
-						float change=Math.Abs(dy)-Math.Abs(dyLast[b+"move"]);
+						float change=Math.Abs(dy)-Math.Abs(dyMove[b]);
 						Assert.InRange(c.x>before["hurl"].x ? -change : change, 0.0002f, 0.0014f);
 						fPaddle=true;
 					}
@@ -130,7 +130,7 @@ public class JobTests
 					}
 					if (dy!=0.0f)
 					{
-						dyLast[b+"move"]=dy;
+						dyMove[b]=dy;
 					}
 					dyLast[b]=dy;
 				}
