@@ -211,7 +211,7 @@ public class Init : MonoBehaviour
 			{
 				fRight=true;
 			}
-			else if (Input.GetKeyDown(KeyCode.LeftArrow))
+			if (Input.GetKeyDown(KeyCode.LeftArrow))
 			{
 				fLeft=true;
 			}
@@ -220,7 +220,7 @@ public class Init : MonoBehaviour
 			{
 				fRight=false;
 			}
-			else if (Input.GetKeyUp(KeyCode.LeftArrow))
+			if (Input.GetKeyUp(KeyCode.LeftArrow))
 			{
 				fLeft=false;
 			}
@@ -893,7 +893,7 @@ public class Init : MonoBehaviour
 
 	static void SetCount()
 	{
-		string t = System.Convert.ToString(count).PadLeft(3,'0');
+		string t = System.Convert.ToString(System.Math.Min(count,999)).PadLeft(3,'0');
 		// Reverse order from Start: the element at index 2 was created last, as c2, and holds the
 		// first digit.
 		GO.SetSprite( Init.LstCif[System.Convert.ToInt32(t.Substring(0,1))]  , Ccount.LstC[2].k as GameObject);
