@@ -288,7 +288,7 @@ public class Init : MonoBehaviour
 		// The z scale takes the old y value rather than the old z value. It is restored exactly
 		// from the saved scale after the delay.
 		goClick.transform.localScale=new Vector3(scale_new.x/1.3f,scale_new.y/1.3f,scale_new.y);
-		CClick=new ACL(){k=goClick , n = (object)0.3f , l = (object)scale_new};
+		CClick=new ACL(){k=goClick , n = 0.3f , l = scale_new};
 	}
 
 	/// <summary>
@@ -443,7 +443,7 @@ public class Init : MonoBehaviour
 			Vector3 pos = (v.k as GameObject).transform.position;
 			if ((pos.x-0.35f)<posBall.x && (pos.x+0.35f)>posBall.x && (pos.y-0.15f)<posBall.y && (pos.y+0.15f)>posBall.y)	//	ЭТО НАШ БЛОК
 			{
-				CBall.l=(object) -(float)CBall.l;	//	ПОМЕНЯЛИ НАПРАВЛЕНИЕ МЯЧИКА
+				CBall.l=-(float)CBall.l;	//	ПОМЕНЯЛИ НАПРАВЛЕНИЕ МЯЧИКА
 				v.t="0";	//БЛОК ВЫШЕЛ ИЗ ИГРЫ
 				(v.k as GameObject).transform.position = new Vector3(100.0f,10.0f,zBlock);
 				// The list is changed inside the foreach, so the loop must stop right after. At
@@ -505,7 +505,7 @@ public class Init : MonoBehaviour
 		{
 			// The screen point is projected 10 units along the ray, which reaches the z 0 plane
 			// from the camera at z -10.
-			CTarget=new ACL(){l=(object)Camera.main.ScreenPointToRay(posTarget).GetPoint(10.0f)};
+			CTarget=new ACL(){l=Camera.main.ScreenPointToRay(posTarget).GetPoint(10.0f)};
 			fRight=false;
 			fLeft=false;
 			stop=false;
@@ -513,7 +513,7 @@ public class Init : MonoBehaviour
 		}
 		else if (fMouse==true)
 		{
-			CTarget=new ACL(){l=(object)Camera.main.ScreenPointToRay(posTarget).GetPoint(10.0f)};
+			CTarget=new ACL(){l=Camera.main.ScreenPointToRay(posTarget).GetPoint(10.0f)};
 			fRight=false;
 			fLeft=false;
 			stop=false;
@@ -609,13 +609,13 @@ public class Init : MonoBehaviour
 			if (fRight==true)
 			{
 				// Each axis gets a random 1.02 to 1.47, so the launch angle varies.
-				CBall0.n=(object)UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall0.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall0.n=UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall0.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			else
 			{
-				CBall0.n=(object)-UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall0.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall0.n=-UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall0.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			(CBall0.k as GameObject).transform.position = new Vector3(hurl_startpos.x,hurl_startpos.y+0.3f,hurl_startpos.z);
 		}
@@ -626,13 +626,13 @@ public class Init : MonoBehaviour
 			CBall1.t="1";
 			if (fRight==true)
 			{
-				CBall1.n=(object)UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall1.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall1.n=UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall1.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			else
 			{
-				CBall1.n=(object)-UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall1.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall1.n=-UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall1.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			(CBall1.k as GameObject).transform.position = new Vector3(hurl_startpos.x,hurl_startpos.y+0.3f,hurl_startpos.z);
 		}
@@ -643,13 +643,13 @@ public class Init : MonoBehaviour
 			CBall2.t="1";
 			if (fRight==true)
 			{
-				CBall2.n=(object)UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall2.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall2.n=UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall2.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			else
 			{
-				CBall2.n=(object)-UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall2.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall2.n=-UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall2.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			(CBall2.k as GameObject).transform.position = new Vector3(hurl_startpos.x,hurl_startpos.y+0.3f,hurl_startpos.z);
 		}
@@ -660,13 +660,13 @@ public class Init : MonoBehaviour
 			CBall3.t="1";
 			if (fRight==true)
 			{
-				CBall3.n=(object)UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall3.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall3.n=UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall3.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			else
 			{
-				CBall3.n=(object)-UnityEngine.Random.Range(1.02f , 1.47f);
-				CBall3.l=(object)UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall3.n=-UnityEngine.Random.Range(1.02f , 1.47f);
+				CBall3.l=UnityEngine.Random.Range(1.02f , 1.47f);
 			}
 			(CBall3.k as GameObject).transform.position = new Vector3(hurl_startpos.x,hurl_startpos.y+0.3f,hurl_startpos.z);
 		}
@@ -694,16 +694,16 @@ public class Init : MonoBehaviour
 		{
 			if (pos.x > (maxXPanel+0.05f))
 			{
-				CBall.n=(object) -(float)CBall.n;
+				CBall.n=-(float)CBall.n;
 			}
 			else if (pos.y > (maxYPanel+0.05f))
 			{
-				CBall.l=(object) -(float)CBall.l;
+				CBall.l=-(float)CBall.l;
 			}
 			//пропустили
 			if (pos.x < (minXPanel-0.05f))
 			{
-				CBall.n=(object) -(float)CBall.n;
+				CBall.n=-(float)CBall.n;
 			}
 			else if (pos.y < minYPanel)
 			{
@@ -729,11 +729,11 @@ public class Init : MonoBehaviour
 				// returns 1.22.
 				if (pos.x>posHurl.x)
 				{
-					CBall.l=(object) -( (float)CBall.l + 0.02f);
+					CBall.l=-( (float)CBall.l + 0.02f);
 				}
 				else
 				{
-					CBall.l=(object) -( (float)CBall.l - 0.02f);
+					CBall.l=-( (float)CBall.l - 0.02f);
 				}
 
 				}
