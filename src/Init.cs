@@ -445,7 +445,7 @@ public class Init : MonoBehaviour
 			{
 				CBall.l=-(float)CBall.l;	//	ПОМЕНЯЛИ НАПРАВЛЕНИЕ МЯЧИКА
 				v.t="0";	//БЛОК ВЫШЕЛ ИЗ ИГРЫ
-				(v.k as GameObject).transform.position = new Vector3(100.0f,10.0f,zBlock);
+				(v.k as GameObject).transform.position = heap_pos;
 				// The list is changed inside the foreach, so the loop must stop right after. At
 				// most one block per ball is broken per frame.
 				CLstBlock.LstC.Remove(v);
@@ -490,7 +490,7 @@ public class Init : MonoBehaviour
 		foreach(ACL v in CLstBlock.LstC)
 		{
 			v.t="0";
-			(v.k as GameObject).transform.position = new Vector3(100.0f,10.0f,zBlock);
+			(v.k as GameObject).transform.position = heap_pos;
 		}
 		CLstBlock.LstC.Clear();
 	}
